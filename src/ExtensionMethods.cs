@@ -1,3 +1,5 @@
+using System;
+using System.Globalization;
 using UnityEngine;
 
 public static class ExtensionMethods
@@ -45,5 +47,30 @@ public static class ExtensionMethods
     {
         // Positive degrees turn clockwise when seen from above, since Unity is left-handed.
         return Quaternion.Euler(0, degrees, 0) * v;
+    }
+
+    /// <summary>
+    /// The one format that dates are written in and read back from.
+    /// </summary>
+    private const string dateFormat = "yyyy-MM-dd HH:mm:ss";
+
+    /// <summary>
+    /// Reads a date written by DateTimeToString; a string that doesn't parse gives back the origin date.
+    /// </summary>
+    /// <param name="dateTime">Origin date.</param>
+    /// <param name="s">The written date.</param>
+    public static DateTime StringToDateTime(this DateTime dateTime, string s)
+    {
+        return DateTime.TryParseExact(s, dateFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime result) ? result : dateTime;
+    }
+
+    /// <summary>
+    /// Writes the date in the format that StringToDateTime reads.
+    /// </summary>
+    /// <param name="s">Origin string, replaced by the written date.</param>
+    /// <param name="dateTime">The date to write.</param>
+    public static string DateTimeToString(this string s, DateTime dateTime)
+    {
+        return dateTime.ToString(dateFormat, CultureInfo.InvariantCulture);
     }
 }

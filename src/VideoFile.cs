@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 
 [Serializable]
@@ -15,6 +16,14 @@ public class VideoFile
     }
     public bool IsCurrent { get => FileCurrent(LastChange); }
     public static string videoPath;
+
+    /// <summary>
+    /// The file's path in the folder that downloads are written to.
+    /// </summary>
+    public string GetVideoPath()
+    {
+        return Path.Combine(VideoFileManifest.DirectoryPath, videoFileName);
+    }
 
     /// <summary>
     /// defines that the video file is no longer in the download process and can be used.

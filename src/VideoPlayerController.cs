@@ -24,14 +24,14 @@ public class VideoPlayerController : MonoBehaviour
 
         // The first name containing fileName plus ".mp4" wins; with no match, FirstOrDefault
         // returns null and this throws.
-        videoPlayer.url = DownloadFiles.Manifest.Instance.videoFiles.FirstOrDefault(x => x.videoName.Contains(fileName + ".mp4")).GetVideoPath();
+        videoPlayer.url = VideoFileManifest.videoFileManifest.videoFiles.FirstOrDefault(x => x.videoFileName.Contains(fileName + ".mp4")).GetVideoPath();
         videoPlayer.prepareCompleted += VideoPlayer_prepareCompleted;
         videoPlayer.Prepare();
 
 
         Texture2D tex = new Texture2D(4, 4, TextureFormat.DXT1, false);
-        Debug.Log("file://" + DownloadFiles.Manifest.Instance.videoFiles.FirstOrDefault(x => x.videoName.Contains(fileName + ".jpg")).GetVideoPath());
-        using (WWW www = new WWW("file://" + DownloadFiles.Manifest.Instance.videoFiles.FirstOrDefault(x => x.videoName.Contains(fileName + ".jpg")).GetVideoPath()))
+        Debug.Log("file://" + VideoFileManifest.videoFileManifest.videoFiles.FirstOrDefault(x => x.videoFileName.Contains(fileName + ".jpg")).GetVideoPath());
+        using (WWW www = new WWW("file://" + VideoFileManifest.videoFileManifest.videoFiles.FirstOrDefault(x => x.videoFileName.Contains(fileName + ".jpg")).GetVideoPath()))
         {
             yield return www;
 
@@ -46,7 +46,7 @@ public class VideoPlayerController : MonoBehaviour
             if (videoPlayer.isPlaying)
                 yield break;
             rendertexture.Release();
-            videoPlayer.url = DownloadFiles.Manifest.Instance.videoFiles.FirstOrDefault(x => x.videoName.Contains(fileName + ".mp4")).GetVideoPath();
+            videoPlayer.url = VideoFileManifest.videoFileManifest.videoFiles.FirstOrDefault(x => x.videoFileName.Contains(fileName + ".mp4")).GetVideoPath();
             videoPlayer.Prepare();
         }
 

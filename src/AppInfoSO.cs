@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class AppInfoSO : ScriptableObject
+{
+    public string appName;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class AudioClipSO : ScriptableObject
+{
+    public AudioClip hoverClip;
+    public AudioClip switchLevel;
+}

@@ -1,0 +1,4 @@
+public interface IFillable
+{
+    float FillAmount { get; set; }
+}

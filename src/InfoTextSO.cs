@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class InfoTextSO : ScriptableObject
+{
+    public string infoText;
+    public Rect rect;
+}

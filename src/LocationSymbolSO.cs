@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class LocationSymbolSO : ScriptableObject
+{
+    public Sprite positiv;
+}
