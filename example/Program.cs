@@ -15,6 +15,7 @@ public static class Program
 {
     public const float FrameTime = 0.1f;
     static readonly List<GameObject> built = new List<GameObject>();
+    static GameObject gazed;
 
     public static void Main(string[] args)
     {
@@ -43,58 +44,13 @@ public static class Program
                 loading.Fill(++ready, manifest.videoFiles.Count);
         }
 
-        GameObject gazed = null;
         string line;
         while ((line = Console.ReadLine()) != null)
         {
-            string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            string rest = string.Join(" ", words.Skip(1));
+            string[] words = line.Trim().Split(' ', 2);
             try
             {
-                switch (words.FirstOrDefault())
-                {
-                    case "look":
-                        Camera.main.transform.rotation = Quaternion.Euler(Number(words[2]), Number(words[1]), 0);
-                        Console.WriteLine("The head looks along " + Camera.main.transform.forward);
-                        break;
-                    case "gaze":
-                        var target = rest == "" ? null : Need(rest);
-                        if (gazed) gazed.SendMessage("InteractiveItem_OnOut");
-                        gazed = target;
-                        gazed?.SendMessage("InteractiveItem_OnOver");
-                        Console.WriteLine(gazed ? "The gaze is on " + rest : "The gaze is off");
-                        break;
-                    case "key":
-                        Host.PressKey(rest == "1" ? KeyCode.Alpha1 : rest == "2" ? KeyCode.Alpha2 : throw new ArgumentException("Only keys 1 and 2 are used"));
-                        Console.WriteLine($"Key {rest} is pressed");
-                        break;
-                    case "click":
-                        (Need(rest).GetComponent<Button>() ?? throw new ArgumentException(rest + " has no Button")).onClick.Invoke();
-                        Console.WriteLine(rest + " is clicked");
-                        break;
-                    case "menu":
-                        Need(string.Join(" ", words.Skip(1).SkipLast(1))).SendMessage(words.Last());
-                        Console.WriteLine($"{words.Last()} is sent to {string.Join(" ", words.Skip(1).SkipLast(1))}");
-                        break;
-                    case "flag":
-                        Test.tastendruck = rest == "on";
-                        Console.WriteLine("Test.tastendruck is " + Test.tastendruck);
-                        break;
-                    case "install":
-                        Host.InstalledApps.Add(rest);
-                        Console.WriteLine(rest + " is installed");
-                        break;
-                    case "wait":
-                        for (int i = (int)Math.Round(Number(rest) / FrameTime); i > 0; i--)
-                            Frame();
-                        Console.WriteLine($"Time is {Time.time:F1} s");
-                        break;
-                    case "show":
-                        Show(Need(rest));
-                        break;
-                    default:
-                        throw new ArgumentException($"Unknown command \"{line}\"");
-                }
+                Console.WriteLine(Act(words[0], words.Length > 1 ? words[1].Trim() : ""));
             }
             catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
             {
@@ -104,6 +60,47 @@ public static class Program
         // Unity saves PlayerPrefs on quitting.
         PlayerPrefs.Save();
         Console.WriteLine("Quit");
+    }
+
+    /// <summary>Does one of the user's actions and says what it did.</summary>
+    static string Act(string verb, string rest)
+    {
+        string[] words = rest.Split(' ');
+        switch (verb)
+        {
+            case "look":
+                Camera.main.transform.rotation = Quaternion.Euler(Number(words[1]), Number(words[0]), 0);
+                return "The head looks along " + Camera.main.transform.forward;
+            case "gaze":
+                var target = rest == "" ? null : Need(rest);
+                if (gazed) gazed.SendMessage("InteractiveItem_OnOut");
+                gazed = target;
+                gazed?.SendMessage("InteractiveItem_OnOver");
+                return "The gaze is on " + (rest == "" ? "nothing" : rest);
+            case "key":
+                Host.PressKey(rest == "1" ? KeyCode.Alpha1 : rest == "2" ? KeyCode.Alpha2 : throw new ArgumentException("Only keys 1 and 2 are used"));
+                return "Pressed key " + rest;
+            case "click":
+                (Need(rest).GetComponent<Button>() ?? throw new ArgumentException(rest + " has no Button")).onClick.Invoke();
+                return "Clicked " + rest;
+            case "menu":
+                string name = string.Join(" ", words.SkipLast(1));
+                Need(name).SendMessage(words.Last());
+                return $"Sent {words.Last()} to {name}";
+            case "flag":
+                Test.tastendruck = rest == "on";
+                return "Test.tastendruck is " + Test.tastendruck;
+            case "install":
+                Host.InstalledApps.Add(rest);
+                return "Installed " + rest;
+            case "wait":
+                for (int i = (int)Math.Round(Number(rest) / FrameTime); i > 0; i--)
+                    Frame();
+                return $"Time is {Time.time:F1} s";
+            case "show":
+                return Show(Need(rest));
+        }
+        throw new ArgumentException($"Unknown command \"{verb}\"");
     }
 
     static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);
@@ -122,31 +119,18 @@ public static class Program
             eye.gameObject.SendMessage("Beginning");
     }
 
-    static void Show(GameObject go)
+    static string Show(GameObject go)
     {
         var t = go.transform;
-        Console.WriteLine($"{go.name}: active {go.activeInHierarchy}, position {t.position}, rotation {t.rotation.eulerAngles}, scale {t.localScale}");
-        Console.WriteLine("  children: " + string.Join(", ", t.Cast<Transform>().Select(c => c.name)));
-        foreach (var c in go.GetComponents<Component>().Where(c => c.GetType() != typeof(Transform)))
-        {
-            var members = c.GetType().GetMembers(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
-                .Where(m => m is FieldInfo || m is PropertyInfo p && p.GetIndexParameters().Length == 0);
-            Console.WriteLine($"  {c.GetType().Name}: " + string.Join(", ", members.Select(m => m.Name + " " + Value(c, m))));
-        }
+        return $"{go.name}: active {go.activeInHierarchy}, position {t.position}, rotation {t.rotation.eulerAngles}, scale {t.localScale}"
+            + "\n  children: " + string.Join(", ", t.Cast<Transform>().Select(c => c.name))
+            + string.Concat(go.GetComponents<Component>().Where(c => c.GetType() != typeof(Transform)).Select(c => $"\n  {c.GetType().Name}: "
+                + string.Join(", ", c.GetType().GetMembers(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
+                    .Where(m => m is FieldInfo || m is PropertyInfo)
+                    .Select(m => m.Name + " " + Value(m is FieldInfo f ? f.GetValue(c) : ((PropertyInfo)m).GetValue(c))))));
     }
 
-    static string Value(Component c, MemberInfo member)
-    {
-        try
-        {
-            object value = member is FieldInfo f ? f.GetValue(c) : ((PropertyInfo)member).GetValue(c);
-            return value is Array a ? "[" + string.Join(", ", a.Cast<object>()) + "]" : value?.ToString() ?? "null";
-        }
-        catch (TargetInvocationException e)
-        {
-            return e.InnerException.GetType().Name;
-        }
-    }
+    static string Value(object value) => value is Array a ? "[" + string.Join(", ", a.Cast<object>()) + "]" : value?.ToString() ?? "null";
 
     /// <summary>Builds the scene as its file would: objects inactive, fields set, then activated.</summary>
     public static void Build(string scene)
@@ -227,7 +211,7 @@ public static class Program
         icon.AddComponent<BoxCollider>();
         var textBox = icon.AddComponent<TextBox>();
         var infoText = Asset<InfoTextSO>("Info Text");
-        infoText.infoText = "Look at a location point to choose it, then at Teleport to go there.";
+        infoText.infoText = "Choose a location on the map, then teleport.";
         infoText.rect = new Rect(0, 0, 300, 150);
         Set(textBox, "infoTextSO", infoText);
         var box = Add("Box", icon, typeof(RectTransform));

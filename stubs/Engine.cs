@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 
@@ -68,28 +67,18 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Prefs[key] = value.ToString(CultureInfo.InvariantCulture);
         public static string GetString(string key) => Prefs.TryGetValue(key, out var v) ? v : "";
         public static void SetString(string key, string value) => Prefs[key] = value;
-        public static void Save() => File.WriteAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"), JsonConvert.SerializeObject(Prefs));
+        public static void Save()
+        {
+            string json = JsonConvert.SerializeObject(Prefs);
+            File.WriteAllText(file, json);
+        }
     }
 
-    /// <summary>Reads public fields and [SerializeField] private fields, as Unity does.</summary>
+    /// <summary>Reads the fields of [Serializable] classes, private ones too, as Unity does.</summary>
     public static class JsonUtility
     {
-        public static T FromJson<T>(string json) =>
-            JsonConvert.DeserializeObject<T>(json, new JsonSerializerSettings { ContractResolver = new FieldResolver() });
-
-        class FieldResolver : DefaultContractResolver
-        {
-            protected override List<MemberInfo> GetSerializableMembers(Type type) =>
-                type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                    .Where(f => f.IsPublic || f.IsDefined(typeof(SerializeField))).Cast<MemberInfo>().ToList();
-
-            protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
-            {
-                var property = base.CreateProperty(member, memberSerialization);
-                property.Writable = true;
-                return property;
-            }
-        }
+        public static T FromJson<T>(string json) => JsonConvert.DeserializeObject<T>(json,
+            new JsonSerializerSettings { ContractResolver = new DefaultContractResolver { IgnoreSerializableAttribute = false } });
     }
 
     public class Camera : Behaviour

@@ -127,18 +127,13 @@ namespace UnityEngine
 
         public Vector2 position => new Vector2(x, y);
         public Vector2 size => new Vector2(width, height);
-
-        public override string ToString() =>
-            string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
     }
 
     public struct Color
     {
         public float r, g, b, a;
 
-        public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
-
-        public static Color blue => new Color(0, 0, 1);
-        public static Color green => new Color(0, 1, 0);
+        public static Color blue => new Color { b = 1, a = 1 };
+        public static Color green => new Color { g = 1, a = 1 };
     }
 }
