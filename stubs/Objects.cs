@@ -38,7 +38,7 @@ namespace UnityEngine
             {
                 var added = copy.components.FirstOrDefault(a => a.GetType() == c.GetType()) ?? copy.AddComponent(c.GetType());
                 for (var t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
-                    foreach (var f in t.GetFields(GameObject.Message | BindingFlags.DeclaredOnly))
+                    foreach (var f in t.GetFields(GameObject.InstanceMembers | BindingFlags.DeclaredOnly))
                         f.SetValue(added, f.GetValue(c));
             }
             foreach (var child in children)
@@ -50,7 +50,7 @@ namespace UnityEngine
 
     public class GameObject : Object
     {
-        internal const BindingFlags Message = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        internal const BindingFlags InstanceMembers = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         internal readonly List<Component> components = new List<Component>();
         internal bool active = true;
 
@@ -108,7 +108,7 @@ namespace UnityEngine
         /// <summary>Calls that method, public or private, on every script of the object that has it.</summary>
         public void SendMessage(string methodName)
         {
-            var receivers = GetComponents<MonoBehaviour>().Where(m => m.GetType().GetMethod(methodName, Message) != null).ToList();
+            var receivers = GetComponents<MonoBehaviour>().Where(m => m.GetType().GetMethod(methodName, InstanceMembers) != null).ToList();
             receivers.ForEach(m => m.Send(methodName));
             if (receivers.Count == 0)
                 Console.WriteLine($"SendMessage {methodName} has no receiver!");
@@ -164,7 +164,7 @@ namespace UnityEngine
         {
             try
             {
-                return GetType().GetMethod(method, GameObject.Message, null, Type.EmptyTypes, null)?.Invoke(this, null);
+                return GetType().GetMethod(method, GameObject.InstanceMembers, null, Type.EmptyTypes, null)?.Invoke(this, null);
             }
             catch (TargetInvocationException e)
             {
