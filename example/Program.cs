@@ -94,8 +94,7 @@ public static class Program
                 Host.InstalledApps.Add(rest);
                 return "Installed " + rest;
             case "wait":
-                for (int i = (int)Math.Round(Number(rest) / FrameTime); i > 0; i--)
-                    Frame();
+                Wait(Number(rest));
                 return $"Time is {Time.time:F1} s";
             case "show":
                 return Show(Need(rest));
@@ -117,6 +116,13 @@ public static class Program
         var eye = Object.FindObjectOfType<Animator>();
         if (eye && !eye.GetBool("EyeOpen"))
             eye.gameObject.SendMessage("Beginning");
+    }
+
+    /// <summary>Runs frames for that many seconds.</summary>
+    public static void Wait(float seconds)
+    {
+        for (int i = (int)Math.Round(seconds / FrameTime); i > 0; i--)
+            Frame();
     }
 
     static string Show(GameObject go)

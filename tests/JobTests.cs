@@ -31,12 +31,6 @@ public class JobTests
 
     static void Frame() => Host.Frame(Program.FrameTime);
 
-    static void Run(float seconds)
-    {
-        for (int i = (int)Math.Round(seconds / Program.FrameTime); i > 0; i--)
-            Program.Frame();
-    }
-
     static float Yaw(Vector3 direction) => Vector3.SignedAngle(Vector3.forward, direction, Vector3.up);
 
     [Fact]
@@ -71,9 +65,9 @@ public class JobTests
     {
         var teleport = Program.Find("Teleport");
         teleport.SendMessage("InteractiveItem_OnOver");
-        Run(1);
+        Program.Wait(1);
         teleport.SendMessage("InteractiveItem_OnOut");
-        Run(1.5f);
+        Program.Wait(1.5f);
         Assert.Equal(0, Get<Image>("Teleport").fillAmount);
         teleport.SendMessage("InteractiveItem_OnOver");
         for (int i = 0; i < 21; i++) Frame();
@@ -92,7 +86,7 @@ public class JobTests
         int filled = 0;
         Get<FillImageEvent>("Point Room 2").onEndfill.AddListener(() => filled++);
         Program.Find("Point Room 2").SendMessage("InteractiveItem_OnOver");
-        Run(3);
+        Program.Wait(3);
         Assert.Equal(1, filled);
         Assert.Equal(0, other.fillAmount);
     }
@@ -104,11 +98,11 @@ public class JobTests
         File.WriteAllText(Path.Combine(folder, "Room 1.jpg"), "");
         JsonUtility.FromJson<VideoFileManifest>("{'videoFiles':[{'videoFileName':'Room 1.jpg'},{'videoFileName':'Room 1.mp4'}]}").Init();
         SceneManager.LoadScene("Room 1");
-        Run(1);
+        Program.Wait(1);
         var player = Get<VideoPlayer>("Video");
         Assert.False(player.isPlaying);
         File.WriteAllText(Path.Combine(folder, "Room 1.mp4"), "");
-        Run(5);
+        Program.Wait(5);
         Assert.True(player.isPlaying);
         Assert.Equal(Path.Combine(folder, "Room 1.mp4"), player.url);
         string text = output.ToString();
@@ -142,14 +136,14 @@ public class JobTests
         var box = (RectTransform)Program.Find("Box").transform;
         var text = Get<TextMeshProUGUI>("Info Text");
         info.SendMessage("InteractiveItem_OnOver");
-        Run(0.5f);
+        Program.Wait(0.5f);
         Assert.Equal(new Vector2(300, 150), box.sizeDelta);
         Assert.Equal(new Vector3(300, 150, 0), info.GetComponent<BoxCollider>().size);
         Assert.NotEmpty(text.text);
         info.SendMessage("InteractiveItem_OnOut");
-        Run(0.9f);
+        Program.Wait(0.9f);
         Assert.Equal(new Vector2(300, 150), box.sizeDelta);
-        Run(0.8f);
+        Program.Wait(0.8f);
         Assert.Equal(new Vector2(100, 100), box.sizeDelta);
         Assert.Equal(new Vector3(100, 100, 0), info.GetComponent<BoxCollider>().size);
         Assert.Empty(text.text);
