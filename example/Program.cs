@@ -145,6 +145,7 @@ public static class Program
         var user = Add("User");
         var head = Add("Main Camera", user);
         head.AddComponent<Camera>();
+        head.transform.position = new Vector3(0, 1.7f, 0);
         var eye = Add("Eye");
         eye.AddComponent<Animator>().SetBool("EyeOpen", true);
         eye.AddComponent<EyeController>();

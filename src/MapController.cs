@@ -19,7 +19,7 @@ public class MapController : MonoBehaviour
     {
         if (!camera) return;
 
-        var cameraForward = camera.forward.WithY(camera.position.y).NormalizeWithLenght();
+        var cameraForward = camera.forward.WithoutY().NormalizeWithLenght();
 
         // Positive angles mean the camera looks to the right of the map.
         float TransformAngle = Vector3.SignedAngle(transform.forward, cameraForward, Vector3.up);
