@@ -22,9 +22,7 @@ public class InfoIcon : MonoBehaviour
         height = transform.position.y;
         normalScale = transform.localScale;
 
-        // The angle comes from the icon's position relative to the world origin, not relative to
-        // the user.
-        preferedAngle = Vector3.SignedAngle(Vector3.forward, transform.position.WithoutY(), Vector3.up);
+        preferedAngle = Vector3.SignedAngle(Vector3.forward, (transform.position - user.position).WithoutY(), Vector3.up);
 
     }
 
@@ -39,28 +37,26 @@ public class InfoIcon : MonoBehaviour
 
         Debug.DrawLine(user.position, GetPreferedDirection(), Color.blue);
 
-        // Setting y to the user's height before normalizing tilts the vector, so its flat length
-        // is under distance.
-        var userForward = user.forward.WithY(user.position.y).NormalizeWithLenght() * distance;
+        var userForward = user.forward.WithoutY().NormalizeWithLenght() * distance;
         float UserAngle = Vector3.SignedAngle(user.forward.WithoutY(), GetPreferedDirection(), Vector3.up);
 
         // Once the icon leaves the fovSize cone, it is clamped onto the cone edge on the same
-        // side.
+        // side, around the user.
         if (Mathf.Abs(UserAngle) > fovSize)
         {
             if (UserAngle < 0)
             {
-                transform.position = new Vector3(userForward.Rotate(-fovSize).x, height, userForward.Rotate(-fovSize).z);
+                transform.position = user.position.WithY(height) + userForward.Rotate(-fovSize);
             }
             else
             {
-                transform.position = new Vector3(userForward.Rotate(fovSize).x, height, userForward.Rotate(fovSize).z);
+                transform.position = user.position.WithY(height) + userForward.Rotate(fovSize);
             }
         }
 
-        // Dot ranges from -1 to 1 for a unit vector; with a position of length 1, facing straight
-        // gives scale 1 and opposite gives 0.
-        transform.localScale = normalScale * ((Vector3.Dot(GetPreferedDirection(), transform.position) + 1) * .5f);
+        // Dot of the unit directions ranges from -1 to 1: the icon in its prefered direction gets
+        // scale 1 and opposite gets 0.
+        transform.localScale = normalScale * ((Vector3.Dot(GetPreferedDirection(), (transform.position - user.position).WithoutY().NormalizeWithLenght()) + 1) * .5f);
 
 
         //turn icon towards user

@@ -168,13 +168,19 @@ public class JobTests
     }
 
     [Fact]
-    public void InfoIconStaysOnTheEdgeOfFovSize()
+    public void InfoIconStaysOnTheEdgeOfFovSizeAroundTheUserAndShrinksAwayFromItsDirection()
     {
-        foreach (var (yaw, iconYaw) in new[] { (90, 60), (-90, -60) })
+        var head = Camera.main.transform;
+        head.position = new Vector3(1, 1.7f, 0);
+        var icon = Program.Find("Info").transform;
+        foreach (var (yaw, iconYaw, scale) in new[] { (90, 60, 0.917f), (-90, -60, 0.530f) })
         {
-            Camera.main.transform.rotation = Quaternion.Euler(0, yaw, 0);
+            head.rotation = Quaternion.Euler(0, yaw, 0);
             Frame();
-            Assert.Equal(iconYaw, Yaw(Program.Find("Info").transform.position), 2);
+            var offset = icon.position - head.position.WithoutY();
+            Assert.Equal(iconYaw, Yaw(offset), 2);
+            Assert.Equal(2.236f, offset.magnitude, 2);
+            Assert.Equal(scale, icon.localScale.x, 2);
         }
     }
 
