@@ -16,6 +16,7 @@ public class TextBox : MonoBehaviour
     [SerializeField] private TextMeshProUGUI textGUI = default;
 
     Rect defultRect;
+    Vector3 defultPosition;
 
     BoxCollider boxCollider;
 
@@ -25,12 +26,11 @@ public class TextBox : MonoBehaviour
     [SerializeField] float fillTime = .3f;
     float timer;
 
-    private void OnEnable()
+    private void Awake()
     {
         boxCollider = GetComponent<BoxCollider>();
-        // The rect is captured on every enable, so a box disabled while expanded saves the
-        // expanded size.
         defultRect = infoBox.rect;
+        defultPosition = infoBox.localPosition;
     }
 
     private void InteractiveItem_OnOver()
@@ -62,7 +62,7 @@ public class TextBox : MonoBehaviour
             textGUI.text = "";
 
             infoBox.sizeDelta = defultRect.size;
-            infoBox.position = defultRect.position;
+            infoBox.localPosition = defultPosition;
         }
     }
 
@@ -91,6 +91,11 @@ public class TextBox : MonoBehaviour
     }
     void StartShrink()
     {
+        if (shrink != null)
+        {
+            StopCoroutine(shrink);
+        }
+
         shrink = IShrink();
         StartCoroutine(shrink);
     }

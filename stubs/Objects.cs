@@ -196,7 +196,7 @@ namespace UnityEngine
     {
         internal readonly List<Transform> children = new List<Transform>();
         Transform parentTransform;
-        internal Vector3 localPosition;
+        public Vector3 localPosition;
         internal Quaternion localRotation = Quaternion.identity;
 
         public Vector3 localScale { get; set; } = Vector3.one;

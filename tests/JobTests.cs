@@ -152,6 +152,7 @@ public class JobTests
         Assert.NotEmpty(text.text);
         info.SendMessage("ChangeToText");
         Assert.True(Program.Find("Info Image").activeSelf);
+        Assert.Equal(info.transform.position, box.position);
     }
 
     [Fact]
