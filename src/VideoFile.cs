@@ -55,8 +55,8 @@ public class VideoFile
     /// </summary>
     public bool DownloadFinished()
     {
-        int index = PlayerPrefs.GetInt(videoFileName + "Download", 0);
-        if (index != 0)
+        int downloadState = PlayerPrefs.GetInt(videoFileName + "Download", 0);
+        if (downloadState != 0)
         {
             return true;
         }
